@@ -1,0 +1,73 @@
+using UnityEngine;
+
+/// <summary>
+/// Steps the material through a grid of sprite-sheet cells at fps frames per second, starting from
+/// cell (rowNumber, colNumber).
+/// </summary>
+public class AnimateTiledTexture : MonoBehaviour {
+
+	public int colCount =  4;
+	public int rowCount =  4;
+
+	public bool Loop = false;
+	
+	public int rowNumber = 0; 
+	public int colNumber = 0; 
+	public int totalCells = 4;
+	public int fps = 10;
+	
+	private Vector2 offset;
+	private bool EndOfFrame;
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		if (EndOfFrame == false)
+		{
+			SetSpriteAnimation(colCount, rowCount, rowNumber, colNumber, totalCells, fps);
+		}
+	}
+
+	void SetSpriteAnimation(int colCount, int rowCount, int rowNumber, int colNumber, int totalCells, int fps)
+	{
+		// Frame comes from global time, not from when the animation began, so it may start
+		// mid-cycle.
+		int index = (int)(Time.time * fps);
+		
+		index = index % totalCells;
+
+		// Without Loop, updates stop once the last cell is reached; ResetFrames restarts them.
+		if (index >= totalCells-1)
+		{
+			if (Loop == false)
+			{
+				EndOfFrame = true;
+			}
+		}
+		
+		Vector2 size = new Vector2(1f / colCount, 1f / rowCount);
+		
+		int col = index % colCount;
+		
+		int row = index / colCount; 
+		
+		float u = ((float)col + colNumber) * size.x;
+		
+		// Texture v runs bottom-up, so rows count from the top: with 4 rows, row 0 gives v = 1 -
+		// 0.25 = 0.75.
+		float v = 1.0f - size.y - ((float)row + rowNumber) * size.y;
+		
+		Vector2 offset = new Vector2(u, v);
+		
+		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset);
+		
+		GetComponent<Renderer>().material.SetTextureScale("_MainTex", size);
+		
+	}
+
+	public void ResetFrames()
+	{
+		EndOfFrame = false;
+	}
+
+}
