@@ -72,11 +72,6 @@ public static class Host
 		return go;
 	}
 
-	private static void Prefab(string path, GameObject go)
-	{
-		Engine.RegisterPrefab(path, go);
-	}
-
 	private static void RegisterPrefabs()
 	{
 		string[] commands = { "MoveForward_Button", "TurnLeft_Button", "TurnRight_Button", "Sleep_Button", "Jump_Button", "PickUp_Button",
@@ -94,37 +89,37 @@ public static class Host
 			button.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
 			button.GetComponent<Animator>().AddEvent("Deleted", 0.25f, "DeleteObject");
 			button.GetComponent<Animator>().AddEvent("Clicked", 0.2f, "ClickedRelease");
-			Prefab(commands[i], button);
+			Engine.RegisterPrefab(commands[i], button);
 		}
-		Prefab("InsertHighLight", Make("InsertHighLight", null, Vector3.zero, typeof(SpriteRenderer), typeof(Animation), typeof(TransformOrder)));
-		Prefab("ExecutingObject", Make("ExecutingObject", null, Vector3.zero, typeof(SpriteRenderer), typeof(Animation), typeof(TransformOrder)));
-		Prefab("CicleFor", Make("CicleFor", null, Vector3.zero, typeof(SpriteRenderer), typeof(CicleFor), typeof(TransformOrder)));
+		Engine.RegisterPrefab("InsertHighLight", Make("InsertHighLight", null, Vector3.zero, typeof(SpriteRenderer), typeof(Animation), typeof(TransformOrder)));
+		Engine.RegisterPrefab("ExecutingObject", Make("ExecutingObject", null, Vector3.zero, typeof(SpriteRenderer), typeof(Animation), typeof(TransformOrder)));
+		Engine.RegisterPrefab("CicleFor", Make("CicleFor", null, Vector3.zero, typeof(SpriteRenderer), typeof(CicleFor), typeof(TransformOrder)));
 		foreach (string head in new[] { "Start_If_A", "Start_If_B" })
 		{
 			GameObject start = Make(head, null, Vector3.zero, typeof(SpriteRenderer), typeof(StartIfButton), typeof(BoxCollider2D), typeof(TransformOrder));
 			start.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
-			Prefab(head, start);
+			Engine.RegisterPrefab(head, start);
 		}
 		// The routine picker stands above the routine grid of its window.
-		Prefab("FunctionsPanel", Make("FunctionsPanel", null, new Vector3(0f, 2f, 0f), typeof(RectTransform)));
-		Prefab("AlgorithmLayoutPanel", Make("AlgorithmLayoutPanel", null, Vector3.zero, typeof(RectTransform)));
-		Prefab("SelectionAlgorithm", Make("SelectionAlgorithm", null, Vector3.zero, typeof(SpriteRenderer)));
-		Prefab("AlgorithmBackground", Make("AlgorithmBackground", null, Vector3.zero, typeof(SpriteRenderer)));
-		Prefab("TutorialsHands/TutorialHand", Make("TutorialHand", null, new Vector3(0f, 0.6f, -1f), typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("FunctionsPanel", Make("FunctionsPanel", null, new Vector3(0f, 2f, 0f), typeof(RectTransform)));
+		Engine.RegisterPrefab("AlgorithmLayoutPanel", Make("AlgorithmLayoutPanel", null, Vector3.zero, typeof(RectTransform)));
+		Engine.RegisterPrefab("SelectionAlgorithm", Make("SelectionAlgorithm", null, Vector3.zero, typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("AlgorithmBackground", Make("AlgorithmBackground", null, Vector3.zero, typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("TutorialsHands/TutorialHand", Make("TutorialHand", null, new Vector3(0f, 0.6f, -1f), typeof(SpriteRenderer)));
 
 		// The level grid: a panel in world units, its cells six to a row from its left edge.
 		GameObject levelPanel = Make("SelectionLevelPanel", null, new Vector3(-1900f, -100f, -100f));
 		levelPanel.transform.localScale = new Vector3(100f, 100f, 100f);
-		Prefab("SelectionLevelPanel", levelPanel);
+		Engine.RegisterPrefab("SelectionLevelPanel", levelPanel);
 		GameObject cell = Make("LevelCellObject", null, Vector3.zero, typeof(SpriteRenderer), typeof(SelectionLevelCell), typeof(Animator), typeof(BoxCollider2D));
 		cell.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 1.6f);
 		cell.GetComponent<SelectionLevelCell>().LevelCellContent = Make("LevelCellContent", cell.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
 		cell.GetComponent<SelectionLevelCell>().LevelCellText = Make("LevelCellText", cell.transform, Vector3.zero, typeof(TextMesh)).GetComponent<TextMesh>();
-		Prefab("LevelCellObject", cell);
-		Prefab("PackStartsCompleted", Make("PackStartsCompleted", null, Vector3.zero, typeof(SpriteRenderer)));
-		Prefab("Panels/RatePanel", Make("RatePanel", null, Vector3.zero, typeof(SpriteRenderer)));
-		Prefab("Panels/FaceBookPanel", Make("FaceBookPanel", null, Vector3.zero, typeof(SpriteRenderer)));
-		Prefab("TutorialsHands/ChangeLanguageHere", Make("ChangeLanguageHere", null, new Vector3(600f, 300f, -10f), typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("LevelCellObject", cell);
+		Engine.RegisterPrefab("PackStartsCompleted", Make("PackStartsCompleted", null, Vector3.zero, typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("Panels/RatePanel", Make("RatePanel", null, Vector3.zero, typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("Panels/FaceBookPanel", Make("FaceBookPanel", null, Vector3.zero, typeof(SpriteRenderer)));
+		Engine.RegisterPrefab("TutorialsHands/ChangeLanguageHere", Make("ChangeLanguageHere", null, new Vector3(600f, 300f, -10f), typeof(SpriteRenderer)));
 	}
 
 	private static Transform Canvas(Vector3 position)

@@ -238,7 +238,7 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; } }
 	}
 
 	public class YieldInstruction { }
