@@ -282,7 +282,9 @@ public class LevelTests
 		Func<int> HandOver = () => Game.Get<Transform>("TutorialHand(Clone)").parent.GetComponent<ActionButton>().ActionID;
 
 		Assert.Equal(1, HandOver());
-		game.Run(Tap(0));
+		game.Run(Tap(2));
+		Assert.Equal(1, HandOver());
+		game.Run(Slot("tap", 0), "wait 1", Tap(0));
 		Assert.Equal(2, HandOver());
 		game.Run(Tap(1), Tap(0));
 		game.Run("wait 0");

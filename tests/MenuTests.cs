@@ -69,7 +69,9 @@ public class MenuTests
 	public void PlaySlidesToThePackRowWhereACompletedPackGetsItsBadgeOnce()
 	{
 		Game game = new Game(prepare: () => Game.SaveProgress(new[] { 2, 2 }, new[] { 2, 0 }, new[] { 2, 3 }, new[] { 0 }, new[] { 0 }));
-		game.Run(Game.Intro, Game.Play, "wait 0.1");
+		game.Run(Game.Intro, "press 2 8", "release 8.9 4", "wait 0.1");
+		Assert.Equal(MainScreenInterface.InterfaceStates.OpenScene, Menu.InterfaceState);
+		game.Run(Game.Play, "wait 0.1");
 		Assert.Equal(MainScreenInterface.InterfaceStates.OpenPack, Menu.InterfaceState);
 
 		string printed = game.Run("wait 0.3");
@@ -171,6 +173,8 @@ public class MenuTests
 		Game game = new Game();
 		game.Run(Game.Intro, Game.Play, "wait 0.5", Game.Pack(0), Game.Back, "wait 0.5");
 		Assert.NotNull(GameObject.Find("SelectionLevelPanel(Clone)"));
+		Assert.Equal(MainScreenInterface.InterfaceStates.OnePackOpenned, Menu.InterfaceState);
+		Assert.Equal(new Vector2(0f, 0f), Menu.MovingScene2.anchoredPosition);
 
 		game.Run(Game.Back, "wait 0.5");
 		Assert.Null(GameObject.Find("SelectionLevelPanel(Clone)"));
