@@ -19,9 +19,7 @@ public sealed class Game
 	{
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		ResourcesCache.MainScenePreload = false;
-		ResourcesCache.SelectionPackIndex = 0;
 		Engine.Out = Output;
-		Engine.Reset();
 		Directory.CreateDirectory(DataPath);
 		Application.persistentDataPath = DataPath;
 		if (prepare != null)
