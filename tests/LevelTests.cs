@@ -74,7 +74,11 @@ public class LevelTests
 	public void ATapAddsTheCommandToTheFirstEmptySlotUntilTheRoutineIsFull()
 	{
 		Game game = new Game();
-		game.StartLevel(2, 0);
+		game.Run(Game.Intro, Game.Play, "wait 0.5", Game.Pack(2), "wait 0.5", Game.Cell(0), "wait 0.05", Palette("tap", 0));
+		Assert.Equal(ActionButton.ActionStates.Normal, MenuTests.Palette()[0].ActionState);
+		Assert.Equal(ControlWindow.WindowStates.IsOpenning, Window.WindowState);
+		Assert.Null(GameObject.Find("Algo_0"));
+		game.Run("wait 0.5");
 
 		string printed = game.Run(Tap(0), Tap(1));
 		AssertList(new[] { 1, 2 }, Blue.MainAlgorithm);

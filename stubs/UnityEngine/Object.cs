@@ -108,6 +108,10 @@ namespace UnityEngine
 		private Component AddComponent(Type type)
 		{
 			Component component = (Component)Activator.CreateInstance(type);
+			// As the engine's serializer does, a public list or array field starts empty, never null.
+			foreach (System.Reflection.FieldInfo field in type.GetFields())
+				if (field.GetValue(component) == null && (field.FieldType.IsArray || field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+					field.SetValue(component, Activator.CreateInstance(field.FieldType, 0));
 			Attach(component);
 			if (component is MonoBehaviour behaviour && !isAsset && activeInHierarchy && !Engine.Building)
 				Engine.AwakeOnce(behaviour);
