@@ -65,11 +65,20 @@ public sealed class Game
 	}
 
 	/// <summary>
-	/// Plays the intro, opens the pack and starts the level; its window is open when this returns.
+	/// Plays the intro, opens the pack and taps the level's cell; its window still slides in.
 	/// </summary>
-	public string StartLevel(int pack, int level)
+	public void OpenLevel(int pack, int level)
 	{
-		return Run(Intro, Play, "wait 0.5", Pack(pack), "wait 0.5", Cell(level), "wait 0.5");
+		Run(Intro, Play, "wait 0.5", Pack(pack), "wait 0.5", Cell(level));
+	}
+
+	/// <summary>
+	/// Opens the level and waits until its window is open.
+	/// </summary>
+	public void StartLevel(int pack, int level)
+	{
+		OpenLevel(pack, level);
+		Run("wait 0.5");
 	}
 
 	public static void SaveProgress(params int[][] packs)

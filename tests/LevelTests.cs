@@ -33,7 +33,7 @@ public class LevelTests
 	public void TheWindowSlidesInWithThePickerOfTheLevelAndDrawsMain()
 	{
 		Game game = new Game();
-		game.Run(Game.Intro, Game.Play, "wait 0.5", Game.Pack(2), "wait 0.5", Game.Cell(0));
+		game.OpenLevel(2, 0);
 		Assert.Equal(ControlWindow.WindowStates.IsOpenning, Window.WindowState);
 		Assert.InRange(Window.GetComponent<RectTransform>().anchoredPosition.x, -389f, 599f);
 
@@ -59,7 +59,7 @@ public class LevelTests
 	public void TheCommandButtonsSlideIntoThePaletteBeforeTheyTakeClicks()
 	{
 		Game game = new Game();
-		game.Run(Game.Intro, Game.Play, "wait 0.5", Game.Pack(2), "wait 0.5", Game.Cell(0));
+		game.OpenLevel(2, 0);
 		ActionButton[] palette = MenuTests.Palette();
 		Assert.All(palette, b => Assert.Equal(ActionButton.ActionStates.Created, b.ActionState));
 		Assert.All(palette, b => Assert.True(b.transform.localPosition.y < 0.88f));
@@ -74,7 +74,8 @@ public class LevelTests
 	public void ATapAddsTheCommandToTheFirstEmptySlotUntilTheRoutineIsFull()
 	{
 		Game game = new Game();
-		game.Run(Game.Intro, Game.Play, "wait 0.5", Game.Pack(2), "wait 0.5", Game.Cell(0), "wait 0.05", Palette("tap", 0));
+		game.OpenLevel(2, 0);
+		game.Run("wait 0.05", Palette("tap", 0));
 		Assert.Equal(ActionButton.ActionStates.Normal, MenuTests.Palette()[0].ActionState);
 		Assert.Equal(ControlWindow.WindowStates.IsOpenning, Window.WindowState);
 		Assert.Null(GameObject.Find("Algo_0"));
