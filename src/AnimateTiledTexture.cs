@@ -18,7 +18,13 @@ public class AnimateTiledTexture : MonoBehaviour {
 	
 	private Vector2 offset;
 	private bool EndOfFrame;
+	private float StartTime;
 	
+	void Start()
+	{
+		StartTime = Time.time;
+	}
+
 	// Update is called once per frame
 	void Update () 
 	{
@@ -30,20 +36,20 @@ public class AnimateTiledTexture : MonoBehaviour {
 
 	void SetSpriteAnimation(int colCount, int rowCount, int rowNumber, int colNumber, int totalCells, int fps)
 	{
-		// Frame comes from global time, not from when the animation began, so it may start
-		// mid-cycle.
-		int index = (int)(Time.time * fps);
-		
-		index = index % totalCells;
+		// Frame counts from when the animation began or was last reset.
+		int index = (int)((Time.time - StartTime) * fps);
 
 		// Without Loop, updates stop once the last cell is reached; ResetFrames restarts them.
 		if (index >= totalCells-1)
 		{
 			if (Loop == false)
 			{
+				index = totalCells-1;
 				EndOfFrame = true;
 			}
 		}
+		
+		index = index % totalCells;
 		
 		Vector2 size = new Vector2(1f / colCount, 1f / rowCount);
 		
@@ -68,6 +74,7 @@ public class AnimateTiledTexture : MonoBehaviour {
 	public void ResetFrames()
 	{
 		EndOfFrame = false;
+		StartTime = Time.time;
 	}
 
 }

@@ -273,6 +273,7 @@ public class ControlWindow : MonoBehaviour
 				AlgorithmProc3Red.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmProc3Red.transform.SetParent(FunctionsPanelRed.transform, false);
 				AlgorithmProc3Red.GetComponent<ActionButton>().ActionState = ActionButton.ActionStates.WindowSelection;
+				AlgorithmProc3Red.name = "Proc3_Red";
 				AlgorithmProc3Red.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (RedIndex - 1)), -0.93f, 0);
 			}
 			if(MainFlow.CurrentLevel.RedCoddy_IF_A > 1)
@@ -309,7 +310,7 @@ public class ControlWindow : MonoBehaviour
 			// Monta a Janela de funcionalidades.
 			GameObject FunctionsPanelGreen = Instantiate(ResourcesCache.FunctionsPanel, ResourcesCache.FunctionsPanel.transform.position, ResourcesCache.FunctionsPanel.transform.rotation) as GameObject;
 			FunctionsPanelGreen.GetComponent<RectTransform>().SetParent(this.transform, false);
-			FunctionsPanelGreen.name = "Red_AlgorithmPanel";
+			FunctionsPanelGreen.name = "Green_AlgorithmPanel";
 			FunctionsPanelGreen.GetComponent<RectTransform>().localScale = Vector3.one;
 
 			// Preenche Janela de Funcionalidades.

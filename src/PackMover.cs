@@ -60,13 +60,13 @@ public class PackMover : MonoBehaviour
 				float XMove = 0f;
 				if (StartMovePoint.x > EndMovePoint.x)
 				{
-					// The step is scaled by drag length times 90, capped at 200; for example a
-					// 1-unit drag gives a factor of 90.
-					XMove = PackContent.localPosition.x - EndMovePoint.x * (Mathf.Clamp ((MovingVectorDistance * 90f), 0f, 200f));
+					// The step is the drag length times a factor of drag length times 90, capped at
+					// 200; for example a 1-unit drag moves the row 90 units.
+					XMove = PackContent.localPosition.x - MovingVectorDistance * (Mathf.Clamp ((MovingVectorDistance * 90f), 0f, 200f));
 				} 
 				else
 				{
-					XMove = PackContent.localPosition.x + EndMovePoint.x * (Mathf.Clamp ((MovingVectorDistance * 90f), 0f, 200f));
+					XMove = PackContent.localPosition.x + MovingVectorDistance * (Mathf.Clamp ((MovingVectorDistance * 90f), 0f, 200f));
 				}
 				NewSliderPosition = new Vector2 (XMove, 0f);
 				MoveSlider (PackContent.localPosition);

@@ -96,16 +96,19 @@ public class MenuTests
 		Transform content = Menu.PackContent;
 		Assert.Equal(-270f, content.localPosition.x, 1);
 
-		game.Run("press 12 5", "drag 11 5", "drag 10 5", "drag 9 5", "drag 8 5");
-		Assert.True(content.localPosition.x < -500f);
-		game.Run("release 8 5", "wait 3");
+		game.Run("press 1 5", "release 0 5", "wait 3");
+		Assert.Equal(-360f, content.localPosition.x, 1);
+
+		game.Run("press 12 5", "drag 7 5", "drag 2 5");
+		Assert.True(content.localPosition.x < -450f);
+		game.Run("release 2 5", "wait 3");
 		Assert.Equal(-800f, content.localPosition.x, 1);
 		Assert.Null(GameObject.Find("PackMainText"));
 
-		game.Run("press 9 5", "drag 9.2 5", "release 9.2 5", "wait 3");
+		game.Run("press 9 5", "drag 10 5", "release 10 5", "wait 3");
 		Assert.InRange(content.localPosition.x, -799f, -271f);
 
-		game.Run("press 4 5", "drag 6 5", "drag 8 5", "release 8 5", "wait 3");
+		game.Run("press 2 5", "drag 8 5", "drag 14 5", "release 14 5", "wait 3");
 		Assert.Equal(-270f, content.localPosition.x, 1);
 		Assert.Null(GameObject.Find("PackMainText"));
 	}
@@ -228,9 +231,9 @@ public class MenuTests
 		Assert.Contains("offset=(0.5, 0.5, 0)", Shown(game.Run("wait 0.2", "show"), "Canvas/Light"));
 		Assert.Contains("offset=(0.75, 0, 0)", Shown(game.Run("wait 1", "show"), "Canvas/Light"));
 		light.ResetFrames();
-		Assert.Contains("offset=(0, 0, 0)", Shown(game.Run("show"), "Canvas/Light"));
+		Assert.Contains("offset=(0, 0.5, 0)", Shown(game.Run("show"), "Canvas/Light"));
 
 		light.Loop = true;
-		Assert.Contains("offset=(0.5, 0, 0)", Shown(game.Run("wait 1", "show"), "Canvas/Light"));
+		Assert.Contains("offset=(0.5, 0.5, 0)", Shown(game.Run("wait 1", "show"), "Canvas/Light"));
 	}
 }
