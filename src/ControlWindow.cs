@@ -147,10 +147,10 @@ public class ControlWindow : MonoBehaviour
 			FunctionsPanelBlue.GetComponent<RectTransform>().localScale = Vector3.one;
 
 			// Preenche Janela de Funcionalidades.
-			int GreenIndex = 0;
+			int BlueIndex = 0;
 			if(MainFlow.CurrentLevel.BlueCoddy_Main > 0)
 			{
-				GreenIndex++;
+				BlueIndex++;
 				GameObject AlgorithmMainBlue = Instantiate(ResourcesCache.Algorithm_Main) as GameObject;
 				AlgorithmMainBlue.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmMainBlue.transform.SetParent(FunctionsPanelBlue.transform, false);
@@ -165,57 +165,57 @@ public class ControlWindow : MonoBehaviour
 			}
 			if(MainFlow.CurrentLevel.BlueCoddy_Proc1 > 0)
 			{
-				GreenIndex++;
+				BlueIndex++;
 				GameObject AlgorithmProc1Blue = Instantiate(ResourcesCache.Algorithm_Proc1) as GameObject;
 				AlgorithmProc1Blue.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmProc1Blue.transform.SetParent(FunctionsPanelBlue.transform, false);
 				AlgorithmProc1Blue.GetComponent<ActionButton>().ActionState = ActionButton.ActionStates.WindowSelection;
 				AlgorithmProc1Blue.name = "Proc1_Blue";
-				AlgorithmProc1Blue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (GreenIndex - 1)), -0.93f, 0);
+				AlgorithmProc1Blue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (BlueIndex - 1)), -0.93f, 0);
 			}
 			if(MainFlow.CurrentLevel.BlueCoddy_Proc2 > 0)
 			{
-				GreenIndex++;
+				BlueIndex++;
 				GameObject AlgorithmProc2Blue = Instantiate(ResourcesCache.Algorithm_Proc2) as GameObject;
 				AlgorithmProc2Blue.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmProc2Blue.transform.SetParent(FunctionsPanelBlue.transform, false);
 				AlgorithmProc2Blue.GetComponent<ActionButton>().ActionState = ActionButton.ActionStates.WindowSelection;
 				AlgorithmProc2Blue.name = "Proc2_Blue";
-				AlgorithmProc2Blue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (GreenIndex - 1)), -0.93f, 0);
+				AlgorithmProc2Blue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (BlueIndex - 1)), -0.93f, 0);
 			}
 			if(MainFlow.CurrentLevel.BlueCoddy_Proc3 > 0)
 			{
-				GreenIndex++;
+				BlueIndex++;
 				GameObject AlgorithmProc3Blue = Instantiate(ResourcesCache.Algorithm_Proc3) as GameObject;
 				AlgorithmProc3Blue.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmProc3Blue.transform.SetParent(FunctionsPanelBlue.transform, false);
 				AlgorithmProc3Blue.GetComponent<ActionButton>().ActionState = ActionButton.ActionStates.WindowSelection;
 				AlgorithmProc3Blue.name = "Proc3_Blue";
-				AlgorithmProc3Blue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (GreenIndex - 1)), -0.93f, 0);
+				AlgorithmProc3Blue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (BlueIndex - 1)), -0.93f, 0);
 			}
 			if(MainFlow.CurrentLevel.BlueCoddy_IF_A > 1)
 			{
-				GreenIndex++;
+				BlueIndex++;
 				GameObject AlgorithmIfBlue = Instantiate(ResourcesCache.Algorithm_IF) as GameObject;
 				AlgorithmIfBlue.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmIfBlue.transform.SetParent(FunctionsPanelBlue.transform, false);
 				AlgorithmIfBlue.GetComponent<ActionButton>().ActionState = ActionButton.ActionStates.WindowSelection;
 				AlgorithmIfBlue.name = "If_Blue";
-				AlgorithmIfBlue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (GreenIndex - 1)), -0.93f, 0);
+				AlgorithmIfBlue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (BlueIndex - 1)), -0.93f, 0);
 			}
 			if(MainFlow.CurrentLevel.BlueCoddy_FOR > 1)
 			{
-				GreenIndex++;
+				BlueIndex++;
 				GameObject AlgorithmForBlue = Instantiate(ResourcesCache.Algorithm_For) as GameObject;
 				AlgorithmForBlue.GetComponent<ActionButton>().SenderWindow = this;
 				AlgorithmForBlue.transform.SetParent(FunctionsPanelBlue.transform, false);
 				AlgorithmForBlue.GetComponent<ActionButton>().ActionState = ActionButton.ActionStates.WindowSelection;
 				AlgorithmForBlue.name = "For_Blue";
-				AlgorithmForBlue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (GreenIndex - 1)), -0.93f, 0);
+				AlgorithmForBlue.transform.localPosition = new Vector3(0.7f + (OffsetCreationX * (BlueIndex - 1)), -0.93f, 0);
 			}
 
 			// Movimeta a posição do Layout.
-			int offSetXValue = GreenIndex - 4;
+			int offSetXValue = BlueIndex - 4;
 			Vector3 newPosition = (Vector3)FunctionsPanelBlue.GetComponent<RectTransform>().anchoredPosition;
 			if(offSetXValue <= 0)
 				offSetXValue = 0;

@@ -127,10 +127,10 @@ public class MainScreenInterface : MonoBehaviour
 	/// </summary>
 	public void CheckPacksComplition()
 	{
-		GameObject[] Gor = GameObject.FindGameObjectsWithTag("MainScreenPack");
-		foreach (GameObject Go in Gor)
-			if (Go.GetComponent<PackSelect>().PackIndex != -1)
-				Go.GetComponent<PackSelect>().CheckPackCompleted();
+		GameObject[] Packs = GameObject.FindGameObjectsWithTag("MainScreenPack");
+		foreach (GameObject Pack in Packs)
+			if (Pack.GetComponent<PackSelect>().PackIndex != -1)
+				Pack.GetComponent<PackSelect>().CheckPackCompleted();
 	}
 	
 	void LateUpdate()

@@ -14,7 +14,7 @@ public class PackMover : MonoBehaviour
 	private Vector3 StartMovePoint;
 	private Vector3 EndMovePoint;
 	
-	private bool MovieTowardsCamera;
+	private bool MovingToTarget;
 	
 	private float MovingVectorDistance;
 	private Vector2 NewSliderPosition;	
@@ -45,7 +45,7 @@ public class PackMover : MonoBehaviour
 				if (hit.GetComponent<Collider2D>().gameObject == gameObject) 
 			{
 				_Panning = true;
-				MovieTowardsCamera = false;
+				MovingToTarget = false;
 			}
 		}
 		if (_Panning)
@@ -83,17 +83,17 @@ public class PackMover : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			SetMovieTowards();
+			SetMovingToTarget();
 		}
 		if (!_Panning)
 		{
-			SetMovieTowards();
+			SetMovingToTarget();
 		}
-		if (MovieTowardsCamera)
+		if (MovingToTarget)
 			MoveSlider(PackContent.localPosition);
 	}
 	
-	private void SetMovieTowards()
+	private void SetMovingToTarget()
 	{
 		_Panning = false;
 		// Past the 200-unit overscroll band on either side, the target snaps back to the nearest
@@ -101,16 +101,16 @@ public class PackMover : MonoBehaviour
 		if ((NewSliderPosition.x <= MinX - XOffset) || (PackContent.localPosition.x <= MinX - XOffset))
 		{
 			NewSliderPosition.x = MinX;
-			MovieTowardsCamera = true;
+			MovingToTarget = true;
 		}
 		else if ((NewSliderPosition.x >= MaxX + XOffset) || (PackContent.localPosition.x >= MaxX + XOffset))
 		{
 			NewSliderPosition.x = MaxX;
-			MovieTowardsCamera = true;
+			MovingToTarget = true;
 		}
 		else 
 		if (MovingVectorDistance > 0.1f)
-			MovieTowardsCamera = true;
+			MovingToTarget = true;
 	}
 	
 	/// <summary>
@@ -128,7 +128,7 @@ public class PackMover : MonoBehaviour
 		if (Vector3.Distance (PackContent.localPosition,NewSliderPosition) < 0.001f)
 		{
 			IsMove = false;
-			MovieTowardsCamera = false;
+			MovingToTarget = false;
 		}
 	}
 }
