@@ -84,7 +84,7 @@ public class ActionButton : MonoBehaviour {
 				Collider2D targetObject = Physics2D.OverlapPoint(clickPosition, layerMask);
 				// Only the button actually under the pointer starts the long-press timer;
 				// ClickState 1 marks a short press until the timer promotes it to 2.
-				if(targetObject && (targetObject.GetComponent<Collider2D>()).gameObject == gameObject)
+				if(targetObject && targetObject.gameObject == gameObject)
 				{
 					if (ResourcesCache.SoundOn == true) {MainFlow.GetComponent<AudioSource>().PlayOneShot(ResourcesCache.Click);}
 					MainFlow.InterfaceButtonClick = true;
@@ -258,7 +258,7 @@ public class ActionButton : MonoBehaviour {
 			layerMask = ~layerMask;
 			
 			Collider2D targetObject = Physics2D.OverlapPoint(clickPosition, layerMask);
-			if(targetObject && (targetObject.GetComponent<Collider2D>()).gameObject == gameObject)
+			if(targetObject && targetObject.gameObject == gameObject)
 			{
 				CreateToAlgoMethod ();
 
@@ -344,7 +344,7 @@ public class ActionButton : MonoBehaviour {
 		Collider2D targetObject = Physics2D.OverlapPoint(clickPosition, layerMask);
 		// Requires layer 9 so only blocks placed in a routine can be lifted; the routine is
 		// realigned before detaching, while this block's index and position are still valid.
-		if(targetObject && (targetObject.GetComponent<Collider2D>()).gameObject == gameObject && (targetObject.GetComponent<Collider2D>()).gameObject.layer == 9)
+		if(targetObject && targetObject.gameObject == gameObject && targetObject.gameObject.layer == 9)
 		{
 			MainFlow.ActiveControlWindow.RealignsAlghoritms(IndexInAlgorithm, transform.localPosition, gameObject.name);
 
@@ -428,7 +428,7 @@ public class ActionButton : MonoBehaviour {
 			layerMask = ~layerMask;
 			
 			Collider2D targetObject = Physics2D.OverlapPoint(clickPosition, layerMask);
-			if(targetObject && (targetObject.GetComponent<Collider2D>()).gameObject == gameObject)
+			if(targetObject && targetObject.gameObject == gameObject)
 			{
 				if (GetComponent<Animator>().GetBool("Clicked") == false)
 				{
@@ -438,10 +438,10 @@ public class ActionButton : MonoBehaviour {
 				LayoutRecreate(ActionType);
 
 				// Releasing over a picker button while dragging a block of a different type adds
-				// it to the routine; the dragged copy is destroyed either way.
-				if (MainFlow.SelectedMethod != null && MainFlow.SelectedMethod != null && MainFlow.SelectedMethod.GetComponent<ActionButton>().ActionType != ActionType)
+				// it to the routine and destroys the dragged copy.
+				if (MainFlow.SelectedMethod != null && MainFlow.SelectedMethod.GetComponent<ActionButton>().ActionType != ActionType)
 				{
-					if (MainFlow.SelectedMethod.GetComponent<ActionButton>().ActionType != ActionType) {MainFlow.ActiveControlWindow.AddMethodToAlgorithm(screenPoint);}
+					MainFlow.ActiveControlWindow.AddMethodToAlgorithm(screenPoint);
 					
 					Destroy(MainFlow.SelectedMethod);
 					
@@ -465,7 +465,7 @@ public class ActionButton : MonoBehaviour {
 			
 			if(targetObject && targetObject.gameObject.GetComponent<ActionButton>() != null && 
 			   (targetObject.gameObject.GetComponent<ActionButton>()).ActionState == ActionStates.InAlgorithm && 
-			   (targetObject.GetComponent<Collider2D>()).gameObject == gameObject) //This is the part where we delete method
+			   targetObject.gameObject == gameObject) //This is the part where we delete method
 			{
 				// A short tap on a block in a routine removes it: neighbours realign first, then
 				// the Deleted animation plays.
@@ -490,7 +490,7 @@ public class ActionButton : MonoBehaviour {
 			
 			if(targetObject && targetObject.gameObject.GetComponent<ActionButton>() != null && 
 			   (targetObject.gameObject.GetComponent<ActionButton>()).ActionState == ActionStates.Normal && 
-			   (targetObject.GetComponent<Collider2D>()).gameObject == gameObject) 
+			   targetObject.gameObject == gameObject) 
 			{
 				GetComponent<Animator>().SetBool("Clicked", true); 
 
@@ -539,7 +539,7 @@ public class ActionButton : MonoBehaviour {
 			Collider2D targetObject = Physics2D.OverlapPoint(clickPosition, layerMask);
 			
 			//Add method in Algorithm
-			if(targetObject && (targetObject.GetComponent<Collider2D>()).gameObject == MainFlow.ActiveControlWindow.gameObject && RequestExit == false)
+			if(targetObject && targetObject.gameObject == MainFlow.ActiveControlWindow.gameObject && RequestExit == false)
 			{
 				MainFlow.ActiveControlWindow.AddMethodToAlgorithm(screenPoint);
 				
@@ -549,11 +549,11 @@ public class ActionButton : MonoBehaviour {
 			}
 
 			//For IF_Start_A/B Buttons
-			if (targetObject && targetObject.GetComponent<Collider2D>().gameObject.GetComponent<StartIfButton>() != null)
+			if (targetObject && targetObject.gameObject.GetComponent<StartIfButton>() != null)
 			{
-				MainFlow.IfAddPosition = (targetObject.GetComponent<Collider2D>()).transform.position;
+				MainFlow.IfAddPosition = targetObject.transform.position;
 				
-				MainFlow.ActiveControlWindow.AddMethodToAlgorithm((targetObject.GetComponent<Collider2D>()).transform.position);
+				MainFlow.ActiveControlWindow.AddMethodToAlgorithm(targetObject.transform.position);
 				
 				if (MainFlow.SelectedMethod != null) {MainFlow.SelectedMethod.GetComponent<Animator>().SetBool("Deleted",true);}
 				
@@ -564,9 +564,9 @@ public class ActionButton : MonoBehaviour {
 			//this method need to insert method from left to right and from right to left;
 			//However not full algorithm, but only inside IF_A,IF_B or Proc Algorithms
 			//And keep the block highlight when we add method!
-			if(targetObject && (targetObject.GetComponent<Collider2D>()).gameObject.GetComponent<ActionButton>() != null && (targetObject.GetComponent<Collider2D>()).gameObject != gameObject && RequestExit == false) //Insert method to algorithm
+			if(targetObject && targetObject.gameObject.GetComponent<ActionButton>() != null && targetObject.gameObject != gameObject && RequestExit == false) //Insert method to algorithm
 			{
-				GameObject TargetObject = targetObject.GetComponent<Collider2D>().gameObject;
+				GameObject TargetObject = targetObject.gameObject;
 				
 				if (TargetObject.GetComponent<ActionButton>().ActionState == ActionButton.ActionStates.InAlgorithm)
 				{
@@ -600,9 +600,9 @@ public class ActionButton : MonoBehaviour {
 			
 			
 			//Catch Create One Method InAlgorithm by TouchUp again!
-			if (targetObject && targetObject.GetComponent<Collider2D>().gameObject.GetComponent<ActionButton>() != null 
-			    && targetObject.GetComponent<Collider2D>().gameObject.GetComponent<ActionButton>().ActionType == ActionType 
-			    && RequestExit == false && targetObject.GetComponent<Collider2D>().gameObject.GetComponent<ActionButton>().ActionState == ActionStates.Normal) //similar button exist in algorithm!
+			if (targetObject && targetObject.gameObject.GetComponent<ActionButton>() != null 
+			    && targetObject.gameObject.GetComponent<ActionButton>().ActionType == ActionType 
+			    && RequestExit == false && targetObject.gameObject.GetComponent<ActionButton>().ActionState == ActionStates.Normal) //similar button exist in algorithm!
 			{
 
 				if (MainFlow.ActiveControlWindow.SelectedActionLayout != ActionButton.ActionTypes.Algorithm_IF)

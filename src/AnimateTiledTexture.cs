@@ -57,11 +57,11 @@ public class AnimateTiledTexture : MonoBehaviour {
 		
 		int row = index / colCount; 
 		
-		float u = ((float)col + colNumber) * size.x;
+		float u = (col + colNumber) * size.x;
 		
 		// Texture v runs bottom-up, so rows count from the top: with 4 rows, row 0 gives v = 1 -
 		// 0.25 = 0.75.
-		float v = 1.0f - size.y - ((float)row + rowNumber) * size.y;
+		float v = 1.0f - size.y - (row + rowNumber) * size.y;
 		
 		Vector2 offset = new Vector2(u, v);
 		

@@ -216,7 +216,7 @@ public class ControlWindow : MonoBehaviour
 
 			// Movimeta a posição do Layout.
 			int offSetXValue = BlueIndex - 4;
-			Vector3 newPosition = (Vector3)FunctionsPanelBlue.GetComponent<RectTransform>().anchoredPosition;
+			Vector3 newPosition = FunctionsPanelBlue.GetComponent<RectTransform>().anchoredPosition;
 			if(offSetXValue <= 0)
 				offSetXValue = 0;
 			newPosition.x = newPosition.x - (1.513f * offSetXValue);
@@ -299,7 +299,7 @@ public class ControlWindow : MonoBehaviour
 
 			// Movimeta a posição do Layout.
 			int RedoffSetXValue = RedIndex - 4;
-			Vector3 RednewPosition = (Vector3)FunctionsPanelRed.GetComponent<RectTransform>().anchoredPosition;
+			Vector3 RednewPosition = FunctionsPanelRed.GetComponent<RectTransform>().anchoredPosition;
 			if(RedoffSetXValue <= 0)
 				RedoffSetXValue = 0;
 			RednewPosition.x = RednewPosition.x - (1.513f * RedoffSetXValue);
@@ -383,7 +383,7 @@ public class ControlWindow : MonoBehaviour
 
 			// Movimeta a posição do Layout.
 			int GreenCoddyoffSetX = GreenCoddyIndex - 4;
-			Vector3 GreenCoddynewPosition = (Vector3)FunctionsPanelGreen.GetComponent<RectTransform>().anchoredPosition;
+			Vector3 GreenCoddynewPosition = FunctionsPanelGreen.GetComponent<RectTransform>().anchoredPosition;
 			if(GreenCoddyoffSetX <= 0)
 				GreenCoddyoffSetX = 0;
 			GreenCoddynewPosition.x = GreenCoddynewPosition.x - (1.513f * GreenCoddyoffSetX);
@@ -614,8 +614,7 @@ public class ControlWindow : MonoBehaviour
 	public void RecreateLayout()
 	{
 		// Cria um Geme object do layout para método Algorithm
-		GameObject AlgorithmBackground = null;
-		AlgorithmBackground = ResourcesCache.AlgorithmBackground;
+		GameObject AlgorithmBackground = ResourcesCache.AlgorithmBackground;
 
 		// Destroi os blocos atuais.
 		var findLayout = GameObject.Find(CoddyControl.CoddyType.ToString() + "_CurrentAlgorithmLayout");

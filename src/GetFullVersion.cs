@@ -22,7 +22,7 @@ public class GetFullVersion : MonoBehaviour
 			Collider2D hit = Physics2D.OverlapPoint (p2d);
 			// A press that lands elsewhere clears the flag, so a release over the button alone
 			// never opens the link.
-			if (hit && hit.GetComponent<Collider2D>().gameObject == gameObject)
+			if (hit && hit.gameObject == gameObject)
 			{
 				WasClick = true;
 			} else
@@ -37,7 +37,7 @@ public class GetFullVersion : MonoBehaviour
 			Vector2 p2d = new Vector2 (p.x, p.y);
 			Collider2D hit = Physics2D.OverlapPoint (p2d);
 			if (hit)
-			if (hit.GetComponent<Collider2D>().gameObject == gameObject)
+			if (hit.gameObject == gameObject)
 			{
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.FendeVex.Coddy");
 			}

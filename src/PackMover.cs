@@ -42,7 +42,7 @@ public class PackMover : MonoBehaviour
 			Collider2D hit = Physics2D.OverlapPoint (StartMovePoint, layerMask);
 			
 			if (hit) 
-				if (hit.GetComponent<Collider2D>().gameObject == gameObject) 
+				if (hit.gameObject == gameObject) 
 			{
 				_Panning = true;
 				MovingToTarget = false;

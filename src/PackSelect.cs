@@ -77,7 +77,7 @@ public class PackSelect : MonoBehaviour
 			Vector3 p = InterfaceController.InterfaceCamera.ScreenToWorldPoint ( Input.mousePosition );
 			Vector2 p2d = new Vector2 (p.x, p.y);
 			Collider2D hit = Physics2D.OverlapPoint (p2d);
-			if (hit && hit.GetComponent<Collider2D>().gameObject == gameObject)
+			if (hit && hit.gameObject == gameObject)
 			{
 				WasClick = true;
 			} else
@@ -93,7 +93,7 @@ public class PackSelect : MonoBehaviour
 				Vector2 p2d = new Vector2 (p.x, p.y);
 				Collider2D hit = Physics2D.OverlapPoint (p2d);
 				if (hit)
-					if (hit.GetComponent<Collider2D> ().gameObject == gameObject)
+					if (hit.gameObject == gameObject)
 			{
 					// Repeats the movement check at release to reject a tap that ends while the
 					// row is still scrolling.

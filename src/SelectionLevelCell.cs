@@ -22,14 +22,12 @@ public class SelectionLevelCell : MonoBehaviour
 			LevelCellContent.gameObject.SetActive(false);
 			LevelCellText.gameObject.SetActive(true);
 			GetComponent<Animator>().SetBool("ApplySelect", true);
-			LevelCellText.gameObject.SetActive(true);	
 			break;
 		case 1:
 			LevelCellContent.gameObject.SetActive(true);
 			LevelCellContent.sprite = ResourcesCache.SelectionLevelLock;
 			LevelCellText.gameObject.SetActive(false);
 			GetComponent<Animator>().SetBool("ApplySelect", false);
-			LevelCellText.gameObject.SetActive(false);
 			break;
 		case 2:
 			LevelCellContent.gameObject.SetActive(true);
@@ -60,7 +58,7 @@ public class SelectionLevelCell : MonoBehaviour
 			Vector2 p2d = new Vector2 (p.x, p.y);
 			Collider2D hit = Physics2D.OverlapPoint (p2d);
 			if (hit)
-			if (hit.GetComponent<Collider2D>().gameObject == gameObject)
+			if (hit.gameObject == gameObject)
 			{
 				ResourcesCache.SelectionLevelIndex = LevelIndex;
 				InterfaceParent.StartLoadNextScene();
